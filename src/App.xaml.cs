@@ -1,0 +1,7 @@
+using System.Windows;
+namespace DorbeTec
+{
+    public partial class App : Application
+    {
+    }
+}
