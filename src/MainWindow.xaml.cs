@@ -33,6 +33,7 @@ namespace DorbeTec
         private string 网络工具路径;
         private string 当前直连地址;
         private readonly string 基础路径 = AppDomain.CurrentDomain.BaseDirectory;
+        private readonly string 服务器地址 = System.Configuration.ConfigurationManager.AppSettings["服务器地址"];
         #endregion
         #region 窗口加载
         public MainWindow()
@@ -275,19 +276,19 @@ namespace DorbeTec
                     #region 获取配置表
                     if (工具页Json对象 == null)
                     {
-                        StreamReader 当前游戏配置 = new StreamReader(WebRequest.Create("https://www.gamehub.example/Gametools/" + 路径 + "tool.json").GetResponse().GetResponseStream(), Encoding.UTF8);
+                        StreamReader 当前游戏配置 = new StreamReader(WebRequest.Create(主窗体.服务器地址 + 路径 + "tool.json").GetResponse().GetResponseStream(), Encoding.UTF8);
                         工具页Json对象 = (JObject)JToken.ReadFrom(new JsonTextReader(当前游戏配置));
                         当前游戏配置.Close();
                     }
                     if (服务器页Json对象 == null)
                     {
-                        StreamReader 当前游戏服务器 = new StreamReader(WebRequest.Create("https://www.gamehub.example/Gametools/" + 路径 + "server.json").GetResponse().GetResponseStream(), Encoding.UTF8);
+                        StreamReader 当前游戏服务器 = new StreamReader(WebRequest.Create(主窗体.服务器地址 + 路径 + "server.json").GetResponse().GetResponseStream(), Encoding.UTF8);
                         服务器页Json对象 = (JObject)JToken.ReadFrom(new JsonTextReader(当前游戏服务器));
                         当前游戏服务器.Close();
                     }
                     if (主播页Json对象 == null)
                     {
-                        StreamReader 当前游戏主播 = new StreamReader(WebRequest.Create("https://www.gamehub.example/Gametools/" + 路径 + "anchor.json").GetResponse().GetResponseStream(), Encoding.UTF8);
+                        StreamReader 当前游戏主播 = new StreamReader(WebRequest.Create(主窗体.服务器地址 + 路径 + "anchor.json").GetResponse().GetResponseStream(), Encoding.UTF8);
                         主播页Json对象 = (JObject)JToken.ReadFrom(new JsonTextReader(当前游戏主播));
                         当前游戏主播.Close();
                     }
@@ -362,7 +363,7 @@ namespace DorbeTec
                         主窗体.网络游戏服务器列表.Items.Add(服务器页Json对象["服务器表"][i]["服务器名"].ToString());
                     }
                     主窗体.当前游戏服务器页Json对象 = 服务器页Json对象;
-                    主窗体.当前游戏服务器页_路径 = "https://www.gamehub.example/Gametools/" + 路径 + "server.json";
+                    主窗体.当前游戏服务器页_路径 = 主窗体.服务器地址 + 路径 + "server.json";
                 }
                 #endregion
                 #region 主播页
@@ -491,7 +492,7 @@ namespace DorbeTec
         {
             try
             {
-                StreamReader 主页 = new StreamReader(WebRequest.Create("https://www.gamehub.example/Gametools/Main/gg.json").GetResponse().GetResponseStream(), Encoding.UTF8);
+                StreamReader 主页 = new StreamReader(WebRequest.Create(服务器地址 + "Main/gg.json").GetResponse().GetResponseStream(), Encoding.UTF8);
                 主页广告Json对象 = (JObject)JToken.ReadFrom(new JsonTextReader(主页));
                 主页.Close();
                 if (主页广告Json对象["主页"]["公告"].ToString() != "")
