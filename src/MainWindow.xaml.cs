@@ -67,8 +67,14 @@ namespace DorbeTec
                 {
                     File.Delete(基础路径 + "\\main.djzs");
                     Directory.Delete(基础路径 + "\\yx", true);
-                    Directory.Delete(基础路径 + "\\ty", true);
-                    Directory.Delete(基础路径 + "\\img", true);
+                    if (Directory.Exists(基础路径 + "\\ty"))
+                    {
+                        Directory.Delete(基础路径 + "\\ty", true);
+                    }
+                    if (Directory.Exists(基础路径 + "\\img"))
+                    {
+                        Directory.Delete(基础路径 + "\\img", true);
+                    }
                     File.Delete(基础路径 + "单机游戏助手.exe");
                 }
                 #region 拉取配置表
@@ -200,6 +206,10 @@ namespace DorbeTec
             try
             {
                 System.Threading.Thread.Sleep(1000);
+                if (Directory.Exists(基础路径 + "\\newrun"))
+                {
+                    Directory.Delete(基础路径 + "\\newrun", true);
+                }
                 ZipFile.ExtractToDirectory(基础路径 + "\\newrun.zip", 基础路径 + "\\newrun");
                 
                 File.Delete(基础路径 + "\\newrun.zip");
@@ -276,21 +286,24 @@ namespace DorbeTec
                     #region 获取配置表
                     if (工具页Json对象 == null)
                     {
-                        StreamReader 当前游戏配置 = new StreamReader(WebRequest.Create(主窗体.服务器地址 + 路径 + "tool.json").GetResponse().GetResponseStream(), Encoding.UTF8);
-                        工具页Json对象 = (JObject)JToken.ReadFrom(new JsonTextReader(当前游戏配置));
-                        当前游戏配置.Close();
+                        using (StreamReader 当前游戏配置 = new StreamReader(WebRequest.Create(主窗体.服务器地址 + 路径 + "tool.json").GetResponse().GetResponseStream(), Encoding.UTF8))
+                        {
+                            工具页Json对象 = (JObject)JToken.ReadFrom(new JsonTextReader(当前游戏配置));
+                        }
                     }
                     if (服务器页Json对象 == null)
                     {
-                        StreamReader 当前游戏服务器 = new StreamReader(WebRequest.Create(主窗体.服务器地址 + 路径 + "server.json").GetResponse().GetResponseStream(), Encoding.UTF8);
-                        服务器页Json对象 = (JObject)JToken.ReadFrom(new JsonTextReader(当前游戏服务器));
-                        当前游戏服务器.Close();
+                        using (StreamReader 当前游戏服务器 = new StreamReader(WebRequest.Create(主窗体.服务器地址 + 路径 + "server.json").GetResponse().GetResponseStream(), Encoding.UTF8))
+                        {
+                            服务器页Json对象 = (JObject)JToken.ReadFrom(new JsonTextReader(当前游戏服务器));
+                        }
                     }
                     if (主播页Json对象 == null)
                     {
-                        StreamReader 当前游戏主播 = new StreamReader(WebRequest.Create(主窗体.服务器地址 + 路径 + "anchor.json").GetResponse().GetResponseStream(), Encoding.UTF8);
-                        主播页Json对象 = (JObject)JToken.ReadFrom(new JsonTextReader(当前游戏主播));
-                        当前游戏主播.Close();
+                        using (StreamReader 当前游戏主播 = new StreamReader(WebRequest.Create(主窗体.服务器地址 + 路径 + "anchor.json").GetResponse().GetResponseStream(), Encoding.UTF8))
+                        {
+                            主播页Json对象 = (JObject)JToken.ReadFrom(new JsonTextReader(当前游戏主播));
+                        }
                     }
                     #endregion
                 }
@@ -467,9 +480,11 @@ namespace DorbeTec
         {
             try
             {
-                StreamReader 当前游戏服务器 = new StreamReader(WebRequest.Create(当前游戏服务器页_路径).GetResponse().GetResponseStream(), Encoding.UTF8);
-                JObject 服务器页Json对象 = (JObject)JToken.ReadFrom(new JsonTextReader(当前游戏服务器));
-                当前游戏服务器.Close();
+                JObject 服务器页Json对象;
+                using (StreamReader 当前游戏服务器 = new StreamReader(WebRequest.Create(当前游戏服务器页_路径).GetResponse().GetResponseStream(), Encoding.UTF8))
+                {
+                    服务器页Json对象 = (JObject)JToken.ReadFrom(new JsonTextReader(当前游戏服务器));
+                }
                 if (服务器页Json对象 != null)
                 {
                     主窗体.网络游戏服务器列表.Items.Clear();
@@ -492,9 +507,10 @@ namespace DorbeTec
         {
             try
             {
-                StreamReader 主页 = new StreamReader(WebRequest.Create(服务器地址 + "Main/gg.json").GetResponse().GetResponseStream(), Encoding.UTF8);
-                主页广告Json对象 = (JObject)JToken.ReadFrom(new JsonTextReader(主页));
-                主页.Close();
+                using (StreamReader 主页 = new StreamReader(WebRequest.Create(服务器地址 + "Main/gg.json").GetResponse().GetResponseStream(), Encoding.UTF8))
+                {
+                    主页广告Json对象 = (JObject)JToken.ReadFrom(new JsonTextReader(主页));
+                }
                 if (主页广告Json对象["主页"]["公告"].ToString() != "")
                 {
                     公告栏.Visibility = Visibility.Visible;
@@ -655,6 +671,10 @@ namespace DorbeTec
             {
                 try
                 {
+                    if (Directory.Exists(主窗体.网络工具路径 + "\\new"))
+                    {
+                        Directory.Delete(主窗体.网络工具路径 + "\\new", true);
+                    }
                     ZipFile.ExtractToDirectory(主窗体.网络工具路径 + "new.zip", 主窗体.网络工具路径 + "\\new");
                     File.Delete(主窗体.网络工具路径 + "new.zip");
                     复制并覆盖文件(主窗体.网络工具路径 + "\\new", 主窗体.网络工具路径);
@@ -700,7 +720,11 @@ namespace DorbeTec
         #region 浏览器中新开窗口代理
         private void 主播主页_NewWindow(object sender, CancelEventArgs e)
         {
-            System.Diagnostics.Process.Start(((System.Windows.Forms.WebBrowser)sender).StatusText);
+            string 链接地址 = ((System.Windows.Forms.WebBrowser)sender).Document.ActiveElement?.GetAttribute("href");
+            if (Uri.TryCreate(链接地址, UriKind.Absolute, out Uri 新窗口地址) && (新窗口地址.Scheme == Uri.UriSchemeHttp || 新窗口地址.Scheme == Uri.UriSchemeHttps))
+            {
+                System.Diagnostics.Process.Start(新窗口地址.AbsoluteUri);
+            }
             e.Cancel = true;
         }
         #endregion
