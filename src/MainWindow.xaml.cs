@@ -183,11 +183,11 @@ namespace DorbeTec
         #region 二级菜单_隐藏动画
         private void HideAnimation()
         {
-            DoubleAnimation heightAnimation = new DoubleAnimation(175, 0, new Duration(TimeSpan.FromSeconds(0.2)));
+            DoubleAnimation widthAnimation = new DoubleAnimation(175, 0, new Duration(TimeSpan.FromSeconds(0.2)));
             Storyboard storyboard = new Storyboard();
-            storyboard.Children.Add(heightAnimation);
-            Storyboard.SetTarget(heightAnimation, 二级菜单);
-            Storyboard.SetTargetProperty(heightAnimation, new PropertyPath(WidthProperty));
+            storyboard.Children.Add(widthAnimation);
+            Storyboard.SetTarget(widthAnimation, 二级菜单);
+            Storyboard.SetTargetProperty(widthAnimation, new PropertyPath(WidthProperty));
             storyboard.Completed += new EventHandler(sbCompleted);
             storyboard.Begin(二级菜单);
         }
@@ -229,11 +229,11 @@ namespace DorbeTec
         private void 复制并覆盖文件(string 源目录, string 目标目录)
         {
             DirectoryInfo 更新 = new DirectoryInfo(源目录);
-            FileInfo[] 文件d = 更新.GetFiles();
-            for (int i = 0; i < 文件d.Length; i++)
+            FileInfo[] 文件 = 更新.GetFiles();
+            for (int i = 0; i < 文件.Length; i++)
             {
-                string 源文件路径 = 文件d[i].FullName;
-                string 目标文件路径 = 目标目录 + "\\" + 文件d[i].Name;
+                string 源文件路径 = 文件[i].FullName;
+                string 目标文件路径 = 目标目录 + "\\" + 文件[i].Name;
                 File.Copy(源文件路径, 目标文件路径, true);
             }
             DirectoryInfo[] 目录 = 更新.GetDirectories();
@@ -314,12 +314,12 @@ namespace DorbeTec
                 #region 工具页
                 try
                 {
-                    string Dllpath = "0";
+                    string 当前版本号 = "0";
                     主窗体.网络游戏工具介绍文本.Text = "";
                     if (File.Exists(主窗体.基础路径 + 程序路径))//判断是否有该程序
                     {
-                        Dllpath = FileVersionInfo.GetVersionInfo(主窗体.基础路径 + 程序路径).FileVersion;
-                        主窗体.网络游戏工具当前版本号.Content = "当前版本号:" + Dllpath;
+                        当前版本号 = FileVersionInfo.GetVersionInfo(主窗体.基础路径 + 程序路径).FileVersion;
+                        主窗体.网络游戏工具当前版本号.Content = "当前版本号:" + 当前版本号;
                     }
                     else if (Directory.Exists(主窗体.基础路径 + 路径))//有文件夹没程序
                     {
@@ -339,7 +339,7 @@ namespace DorbeTec
                     {
                         主窗体.网络工具更新地址 = 工具页Json对象["更新地址"].ToString();
                         主窗体.网络游戏工具更新文本.Text = 工具页Json对象["更新公告"].ToString();
-                        if (Dllpath != 工具页Json对象["版本号"].ToString())
+                        if (当前版本号 != 工具页Json对象["版本号"].ToString())
                         {
                             主窗体.网络游戏工具更新按钮.IsEnabled = true;
                             主窗体.网络游戏工具更新按钮.Content = "有可用更新";
