@@ -323,12 +323,12 @@ namespace DorbeTec
                     }
                     else if (Directory.Exists(主窗体.基础路径 + 路径))//有文件夹没程序
                     {
-                        主窗体.网络游戏工具当前版本号.Content = "当前版本号:" + "0";
+                        主窗体.网络游戏工具当前版本号.Content = "当前版本号:0";
                     }
                     else//啥都没有
                     {
                         Directory.CreateDirectory(主窗体.基础路径 + 路径);
-                        主窗体.网络游戏工具当前版本号.Content = "当前版本号:" + 0;
+                        主窗体.网络游戏工具当前版本号.Content = "当前版本号:0";
                     }
                     主窗体.网络游戏工具图片框.Source = new BitmapImage(new Uri(图片, UriKind.Relative));
                     主窗体.网络游戏工具介绍文本.Text = 介绍;
